@@ -24,6 +24,69 @@ public partial class Inventory_ReceiveFromPO_New : System.Web.UI.Page, System.We
         VAT = 6
     }
 
+    DBUtil objDB = new DBUtil();
+    MySqlConnection objCnn;
+    DocumentData docData = new DocumentData();
+    System.Globalization.CultureInfo InvC = System.Globalization.CultureInfo.InvariantCulture;
+    string pms_url = "";
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        objCnn = objDB.EstablishConnection();
+        foreach (string key in Request.QueryString.AllKeys)
+        {
+            if (key != "Action" && key != "DocumentID" && key != "DocumentShopID")
+                pms_url += "&" + key + "=" + Uri.EscapeDataString(Request.QueryString[key]);
+        }
+        if (!IsPostBack)
+        {
+            hdfDocumentID.Value = Request.QueryString["DocumentID"];
+            hdfDocumentShopID.Value = Request.QueryString["DocumentShopID"];
+        }
+    }
+
+    protected void Page_Unload(object sender, EventArgs e)
+    {
+        objCnn.Close();
+    }
+
+    bool LoadNewDocument(int iShopID, int iDocumentID, int iArg3, int iArg4, ref String sError)
+    {
+        MySqlCommand cmd = new MySqlCommand("select * from document where documentid=@id and shopid=@shop", objCnn);
+        cmd.Parameters.AddWithValue("@id", iDocumentID);
+        cmd.Parameters.AddWithValue("@shop", iShopID);
+        using (MySqlDataReader reader = cmd.ExecuteReader())
+        {
+            if (!reader.Read())
+            {
+                sError = "ไม่พบเอกสาร";
+                return false;
+            }
+            Document doc = docData.MainDocument;
+            doc.DocumentID = reader.GetInt32(0);
+            doc.ShopID = reader.GetInt32(1);
+            doc.DocumentRefID = reader.GetInt32(2);
+            doc.DocumentRefShopID = reader.GetInt32(3);
+            doc.DocumentStatus = reader.GetInt32(4);
+        }
+        return true;
+    }
+
+    // Status 2 is finished, 1 a working document.
+    bool FinishDocument(ref DocumentData data, ref String sError)
+    {
+        MySqlCommand cmd = new MySqlCommand("update document set documentstatus=2 where documentid=@id and shopid=@shop", objCnn);
+        cmd.Parameters.AddWithValue("@id", data.MainDocument.DocumentID);
+        cmd.Parameters.AddWithValue("@shop", data.MainDocument.ShopID);
+        if (cmd.ExecuteNonQuery() == 0)
+        {
+            sError = "ปิดเอกสารไม่ได้";
+            return false;
+        }
+        data.MainDocument.DocumentStatus = 2;
+        return true;
+    }
+
     protected void btnCreateDocument_ServerClick(object sender, EventArgs e)
     {
         string jscode = "";
