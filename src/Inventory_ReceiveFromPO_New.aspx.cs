@@ -89,8 +89,7 @@ public partial class Inventory_ReceiveFromPO_New : System.Web.UI.Page, System.We
 
     protected void btnCreateDocument_ServerClick(object sender, EventArgs e)
     {
-        string jscode = "";
-        jscode += "window.open('SearchDocument.aspx?"
+        string jscode = "window.open('SearchDocument.aspx?"
                   + "RequestFormID=ReceiveFromPO_New"
                   + "&DocumentTypeID=2"
                   + "&DocumentID=" + Uri.EscapeDataString(hdfDocumentID.Value ?? "")
@@ -105,8 +104,7 @@ public partial class Inventory_ReceiveFromPO_New : System.Web.UI.Page, System.We
 
     protected void btnPrint_ServerClick(object sender, EventArgs e)
     {
-        string jscode = "";
-        jscode += "window.open('Report/CRReportReceivePurchase.aspx?"
+        string jscode = "window.open('Report/CRReportReceivePurchase.aspx?"
                   + "DocumentID=" + Uri.EscapeDataString(hdfDocumentID.Value ?? "")
                   + "&DocumentShopID=" + Uri.EscapeDataString(hdfDocumentShopID.Value ?? "")
                   + pms_url + "&ROPOAction=1"
