@@ -115,10 +115,8 @@ public partial class Inventory_ReceiveFromPO_New : System.Web.UI.Page, System.We
 
     protected void btnFinishDocument_Click(object sender, EventArgs e)
     {
-        int iDocumentID, iDocumentShopID;
+        int iDocumentID = 0, iDocumentShopID = 0;
         String sError = "";
-        iDocumentID = 0;
-        iDocumentShopID = 0;
 
         // Closing requires a note because it becomes the reason written into the order's remark.
         if (txtNote.Text == "")
