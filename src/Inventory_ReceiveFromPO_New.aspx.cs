@@ -149,11 +149,10 @@ public partial class Inventory_ReceiveFromPO_New : System.Web.UI.Page, System.We
         // only if loading succeeded, and on failure the page stays with sError set.
         if (LoadNewDocument(iDocumentShopID, iDocumentID, 0, 0, ref sError) && FinishDocument(ref docData, ref sError))
         {
-            DataTable tblDoc = new DataTable();
             String strRemark = "";
             // The remark lives on the referenced order (DocumentRefID/DocumentRefShopID), not on
             // the receive document itself; Rows[0] assumes that order row exists.
-            tblDoc = objDB.List("select * from document where documentid=" + docData.MainDocument.DocumentRefID + " and shopid=" + docData.MainDocument.DocumentRefShopID, objCnn);
+            DataTable tblDoc = objDB.List("select * from document where documentid=" + docData.MainDocument.DocumentRefID + " and shopid=" + docData.MainDocument.DocumentRefShopID, objCnn);
             if (!Information.IsDBNull(tblDoc.Rows[0]["remark"]))
             {
                 strRemark = Convert.ToString(tblDoc.Rows[0]["remark"]);
